@@ -83,11 +83,6 @@ public class DFE : deEngine
 		if (roundTime > 0)
 		{
 			float rt = roundTime - Time.deltaTime;
-			if (roundTime > 0 && rt < 0)
-			{
-				RoundEnd();
-				SoundManager.PlaySFX("cheer");
-			}
 			if (roundTime > 1 && rt < 1)
 			{
 				SoundManager.PlaySFX("timer");
@@ -103,6 +98,12 @@ public class DFE : deEngine
 			if (roundTime > 4 && rt < 4)
 			{
 				SoundManager.PlaySFX("timer");
+			}
+			// Comes after the ticks, because RoundEnd resets roundTime on the master.
+			if (roundTime > 0 && rt < 0)
+			{
+				RoundEnd();
+				SoundManager.PlaySFX("cheer");
 			}
 			roundTime = rt;
 		}
