@@ -37,6 +37,11 @@ namespace Example
         static void Command(string[] words, string line)
         {
             var target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+            if (target == null && (words[0] == "drag" || words[0] == "type"))
+            {
+                Engine.Out.WriteLine("nothing named " + words[1]);
+                return;
+            }
             switch (words[0])
             {
                 case "frame":
