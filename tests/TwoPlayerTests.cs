@@ -92,6 +92,11 @@ namespace Tests
             Assert.DoesNotContain("stamp: [stamp4]", g.Do("wait 2", "2 show"));
             Assert.Contains("stamp: [stamp4]", g.Do("2 click emoji4", "wait 0.2", "1 show"));
 
+            g.Do("wait 15");
+            Assert.Contains("2 sound: die", g.Log.ToString());
+            var copy = g.Static("DFE", "instance", 2).bossB;
+            copy.hit(1f, 5000);
+            Assert.True((float)copy.hp > 0, "only the master deals damage");
             g.Static("DFE", "instance", 1).bossB.hit(1f, 5000);
             g.Do("wait 0.2");
             Assert.Contains("win_txt", g.Show(1));
