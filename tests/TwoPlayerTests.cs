@@ -104,6 +104,7 @@ namespace Tests
             Assert.Equal(1, (int)g.Static("PlayerData", "win", 1));
             Assert.Equal(0, (int)g.Static("PlayerData", "win", 2));
             Assert.Contains("name_txt", g.Do("1 click win_btn", "wait 0.2", "1 show"));
+            Assert.Contains("leave_btn", g.Do("1 click gotogame_btn", "wait 0.2", "1 show"));
         }
 
         [Fact]

@@ -128,15 +128,14 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public float volume = 1;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
-            if (isPlaying && !mute) Engine.Err.WriteLine("sound: " + clip.name + (loop ? " (loop)" : ""));
+            if (clip != null && !mute) Engine.Err.WriteLine("sound: " + clip.name + (loop ? " (loop)" : ""));
         }
 
-        public void Stop() { isPlaying = false; }
+        /// <summary>Only a start makes a line, so stopping has nothing to print.</summary>
+        public void Stop() { }
 
         public void PlayOneShot(AudioClip sound)
         {

@@ -81,9 +81,8 @@ namespace UnityEngine
         internal static void Activation(GameObject go, bool active)
         {
             if (!loaded) return;
-            var list = new List<GameObject>();
-            Collect(go, list);
-            if (!go.activeSelf) list.Insert(0, go);
+            var list = new List<GameObject> { go };
+            foreach (var child in go.transform.children) Collect(child.gameObject, list);
             foreach (var g in list)
                 foreach (var c in g.components.ToArray())
                 {

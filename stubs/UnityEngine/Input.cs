@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, M }
+    public enum KeyCode { Escape, M }
 
     public static class Input
     {

@@ -115,8 +115,6 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string method, object arg = null) { go.SendMessage(method, arg); }
-
         /// <summary>A line for the printed screen, or null when this component draws nothing.</summary>
         protected internal virtual string Describe() { return null; }
 

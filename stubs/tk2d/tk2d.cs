@@ -2,17 +2,14 @@
 // and the clip they play, drawn as text lines on the printed screen; the camera keeps its zoom.
 using UnityEngine;
 
-public class tk2dBaseSprite : MonoBehaviour
+public class tk2dSprite : MonoBehaviour
 {
     public Vector3 scale = Vector3.one;
-}
 
-public class tk2dSprite : tk2dBaseSprite
-{
     protected internal override string Describe() { return "at " + transform.position; }
 }
 
-public class tk2dTiledSprite : tk2dBaseSprite
+public class tk2dTiledSprite : MonoBehaviour
 {
     /// <summary>The sprite names of its collection, as the scene gives them.</summary>
     public string[] spriteNames = new string[0];
