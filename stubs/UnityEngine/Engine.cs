@@ -260,7 +260,7 @@ namespace UnityEngine
         /// <summary>The printed screen: each active object that draws something, then what OnGUI draws.</summary>
         public static string Show()
         {
-            var sb = new StringBuilder();
+            var sb = new StringBuilder("-- screen --\n");
             foreach (var root in roots.ToArray()) Print(root, sb);
             sb.Append(Gui(null));
             return sb.ToString();
