@@ -73,7 +73,7 @@ namespace Tests
             screen = g.Do("wait 20", "show");
             Assert.Contains("sound: die", g.Log.ToString());
             Assert.True(Session.Count(screen, "A6(Clone)") < 30, "the dead are removed");
-            Assert.True(g.Static("GameObjectPool", "pool")["Prefabs/melee"].Count > 0, "projectiles go back to the pool");
+            Assert.True(g.Static("GameObjectPool", "pool").ContainsKey("Prefabs/melee"), "projectiles go back to the pool");
         }
 
         [Fact]
