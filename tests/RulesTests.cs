@@ -8,8 +8,7 @@ namespace Tests
         [Fact]
         public void ArmorIsTakenFromEachHit()
         {
-            var g = new Session();
-            g.Do("click single_btn", "click easy_btn", "wait 1");
+            var g = SinglePlayerTests.Battle();
             var boss = g.Static("DFE", "instance").bossB;
             boss.hit(1f, 1);
             Assert.Equal(3500f, (float)boss.hp);
@@ -20,8 +19,7 @@ namespace Tests
         [Fact]
         public void IncomeStopsAtItsLimitAndARichComputerBuysHighLords()
         {
-            var g = new Session();
-            g.Do("click single_btn", "click easy_btn", "wait 1");
+            var g = SinglePlayerTests.Battle();
             var dfe = g.Static("DFE", "instance");
             dfe.leftIncome = 7998;
             dfe.rightMoney = 20000;

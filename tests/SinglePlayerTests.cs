@@ -5,7 +5,7 @@ namespace Tests
 {
     public class SinglePlayerTests
     {
-        static Session Battle(Session g = null)
+        internal static Session Battle(Session g = null)
         {
             g = g ?? new Session();
             g.Do("click single_btn", "click easy_btn", "wait 1");

@@ -123,7 +123,6 @@ public static class PhotonNetwork
         offlineMode = false;
         if (connection != null) return false;
         state = PeerState.Connecting;
-        asked = Time.frameCount;
         connection = Server.Current.Connect(player.name, player.props, Deliver);
         if (connection == null)
         {
@@ -235,12 +234,14 @@ public static class PhotonNetwork
         return Spawn(prefabName, position, 0);
     }
 
+    /// <summary>In a room of the server, where what the views do reaches the others.</summary>
+    static bool online { get { return !offline && connection != null && connection.room != null; } }
+
     static GameObject Spawn(string prefab, Vector3 position, int owner)
     {
-        bool online = !offline && connection != null && connection.room != null;
         int view = online ? Server.Current.NewViewId() : ++lastViewId;
         var go = Create(prefab, position, view, owner);
-        if (online) Server.Current.Send(connection, view, "instantiate", new object[] { prefab, view, owner, position.x, position.y, position.z }, true);
+        Send(go.GetComponent<PhotonView>(), "instantiate", new object[] { prefab, view, owner, position.x, position.y, position.z }, true);
         return go;
     }
 
@@ -258,8 +259,7 @@ public static class PhotonNetwork
     public static void Destroy(GameObject go)
     {
         var pv = go.GetComponent<PhotonView>();
-        if (pv != null && !offline && connection != null && connection.room != null)
-            Server.Current.Send(connection, pv.viewID, "destroy", new object[] { pv.viewID }, false);
+        if (pv != null) Send(pv, "destroy", new object[] { pv.viewID }, false);
         UnityEngine.Object.Destroy(go);
     }
 
@@ -287,7 +287,7 @@ public static class PhotonNetwork
 
     internal static void Send(PhotonView view, string kind, object[] data, bool cached)
     {
-        if (!offline && connection != null && connection.room != null) Server.Current.Send(connection, view.viewID, kind, data, cached);
+        if (online) Server.Current.Send(connection, view.viewID, kind, data, cached);
     }
 
     static void Deliver(string kind, object[] data) { inbox.Add((Time.frameCount, kind, data)); }
@@ -314,7 +314,7 @@ public static class PhotonNetwork
         switch (kind)
         {
             case "callback": Callback((string)d[0], d[1]); break;
-            case "joinedLobby": state = PeerState.JoinedLobby; ping = (Time.frameCount - asked) * 1000 / 30; Callback("OnJoinedLobby"); break;
+            case "joinedLobby": state = PeerState.JoinedLobby; Callback("OnJoinedLobby"); break;
             case "roomList":
                 roomList = d.Cast<object[]>().Select(r => new RoomInfo((string)r[0], new Hashtable((Dictionary<object, object>)r[1]))).ToArray();
                 Callback("OnReceivedRoomListUpdate");
@@ -325,7 +325,7 @@ public static class PhotonNetwork
             case "randomFailed": state = PeerState.JoinedLobby; Callback("OnPhotonRandomJoinFailed"); break;
             case "left": state = PeerState.JoinedLobby; onlineRoom = null; Callback("OnLeftRoom"); Callback("OnJoinedLobby"); break;
             case "lost": Lost(); Callback("OnConnectionFail", DisconnectCause.DisconnectByServer); Callback("OnDisconnectedFromPhoton"); break;
-            case "time": networkingPeer.serverTime = (int)d[0]; networkingPeer.fetchedAt = Environment.TickCount; break;
+            case "time": networkingPeer.serverTime = (int)d[0]; networkingPeer.fetchedAt = Environment.TickCount; ping = (Time.frameCount - asked) * 1000 / 30; break;
             case "instantiate": Create((string)d[0], new Vector3((float)d[3], (float)d[4], (float)d[5]), (int)d[1], (int)d[2]); break;
             case "destroy": if (view != null) UnityEngine.Object.Destroy(view.gameObject); break;
             case "rpc": if (view != null) view.Receive((string)d[1], (object[])d[2]); break;
