@@ -76,9 +76,9 @@ public class BattleNet : Photon.MonoBehaviour {
         customProperties.Add("playerwin", PlayerData.win);
 		PhotonNetwork.SetPlayerCustomProperties (customProperties);
 
-        // Connects only from a fresh peer or from the master server; in any other state the call
-        // does nothing.
-        if (PhotonNetwork.connectionStateDetailed == PeerState.PeerCreated || PhotonNetwork.connectionStateDetailed == PeerState.ConnectedToMaster) {
+        // Connects only from a fresh or disconnected peer, or from offline mode (which reports
+        // ConnectedToMaster); in any other state the call does nothing.
+        if (PhotonNetwork.connectionStateDetailed == PeerState.PeerCreated || PhotonNetwork.connectionStateDetailed == PeerState.Disconnected || PhotonNetwork.offlineMode && PhotonNetwork.connectionStateDetailed == PeerState.ConnectedToMaster) {
             //Connect to the photon master-server. We use the settings saved in PhotonServerSettings (a .asset file in this project)
             PhotonNetwork.ConnectUsingSettings("1.0");
             Processing();

@@ -26,11 +26,11 @@ internal static class TeamExtensions
             Debug.LogWarning("JoinTeam was called in state: " + PhotonNetwork.connectionStateDetailed + ". Not connectedAndReady.");
         }
 
-        PunTeams.Team currentTeam = PhotonNetwork.player.GetTeam();
+        PunTeams.Team currentTeam = player.GetTeam();
         // Skips the property update when the team is already set.
         if (currentTeam != team)
         {
-            PhotonNetwork.player.SetCustomProperties(new Hashtable() { { "team", (byte)team } });
+            player.SetCustomProperties(new Hashtable() { { "team", (byte)team } });
         }
     }
 }

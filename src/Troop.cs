@@ -208,7 +208,7 @@ public class Troop : deEntity {
         if (hp > 0) {
             // Armor is subtracted from each hit; if armor is at least the damage, hp does not go
             // down.
-            hp -= damage - armor;
+            if (damage > armor) hp -= damage - armor;
             if (hp <= 0) {
                 hp = 0;
 

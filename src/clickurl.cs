@@ -5,9 +5,9 @@ public class clickurl : MonoBehaviour {
 	public bool hideInMobile = true;
 
 	void Start () {
-		// With hideInMobile set, only the sprite is disabled; the object and its click handler
-		// remain.
-		if ( hideInMobile ) {
+		// With hideInMobile set, on a phone only the sprite is disabled; the object and its click
+		// handler remain.
+		if ( hideInMobile && (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) ) {
 			GetComponent<UISprite>().enabled = false;
 		}
 	}

@@ -12,6 +12,8 @@ namespace Tests
             var boss = g.Static("DFE", "instance").bossB;
             boss.hit(1f, 1);
             Assert.Equal(3500f, (float)boss.hp);
+            boss.hit(1f, 0);
+            Assert.Equal(3500f, (float)boss.hp);
             boss.hit(1f, 11);
             Assert.Equal(3490f, (float)boss.hp);
         }

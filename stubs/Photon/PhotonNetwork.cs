@@ -9,7 +9,7 @@ using PhotonServer;
 using UnityEngine;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
-public enum PeerState { PeerCreated, Connecting, ConnectedToMaster, JoinedLobby, Joining, Joined, Leaving }
+public enum PeerState { PeerCreated, Connecting, ConnectedToMaster, JoinedLobby, Joining, Joined, Leaving, Disconnected }
 
 public enum DisconnectCause { ExceptionConnect, DisconnectByServer }
 
@@ -126,7 +126,7 @@ public static class PhotonNetwork
         connection = Server.Current.Connect(player.name, player.props, Deliver);
         if (connection == null)
         {
-            state = PeerState.PeerCreated;
+            state = PeerState.Disconnected;
             Post("OnFailedToConnectToPhoton", DisconnectCause.ExceptionConnect);
             return false;
         }
@@ -150,7 +150,7 @@ public static class PhotonNetwork
         connection = null;
         player.peer = null;
         onlineRoom = null;
-        state = PeerState.PeerCreated;
+        state = PeerState.Disconnected;
     }
 
     public static bool CreateRoom(string roomName) { return CreateRoom(roomName, new RoomOptions(), null); }
