@@ -169,7 +169,6 @@ namespace Example
             Sprite("sound_btn", ui, "").gameObject.AddComponent<SoundBtn>();
             var link = Sprite("link_btn", ui, "studio_logo").gameObject.AddComponent<clickurl>();
             link.url = "http://www.studio.example";
-            link.hideInMobile = false;
 
             Make("QuitOnEscapeOrBack").AddComponent<QuitOnEscapeOrBack>();
             Make("SupportLogger").AddComponent<SupportLogger>();
