@@ -119,7 +119,7 @@ namespace PhotonServer
             room.players.Remove(peer);
             peer.room = null;
             foreach (var e in room.cache.Where(e => e.owner == peer.id && e.kind == "instantiate").ToArray())
-                ToOthers(peer, room, e.view, "destroy", new object[] { e.view });
+                ToOthers(peer, room, "destroy", new object[] { e.view });
             room.cache.RemoveAll(e => e.owner == peer.id);
             if (room.players.Count == 0) rooms.Remove(room);
             if (toLobby)
@@ -136,10 +136,10 @@ namespace PhotonServer
             if (from.room == null) return;
             if (kind == "destroy") from.room.cache.RemoveAll(e => e.view == view);
             else if (cached) from.room.cache.Add((view, kind == "instantiate" ? (int)data[2] : from.id, kind, data));
-            ToOthers(from, from.room, view, kind, data);
+            ToOthers(from, from.room, kind, data);
         }
 
-        static void ToOthers(Peer from, Room room, int view, string kind, object[] data)
+        static void ToOthers(Peer from, Room room, string kind, object[] data)
         {
             foreach (var p in room.players.ToArray())
                 if (p != from) p.deliver(kind, data);
