@@ -17,10 +17,6 @@ public class IngamePage : Page {
 	public GameObject emojiBar;
 	public GameObject[] emojis;
 
-    /// <summary>
-    /// DFE and its members are used as they stand; nothing here depends on more than the fields
-    /// read below.
-    /// </summary>
     private DFE gm;
 	private UILabel time;	//남은 시간
 	private UILabel leftMoney;	//좌측 플레이어의 돈
