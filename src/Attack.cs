@@ -14,7 +14,7 @@ public class Attack : deEntity
 
     public int damage;
 
-    public int duration = 2147483647;
+    public int duration = int.MaxValue;
 
     private Troop target;
 
