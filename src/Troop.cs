@@ -112,11 +112,8 @@ public class Troop : deEntity {
         findTarget();
 
         if (target != null) {
-            var _targetX = target.transData.x;
-            var _targetY = target.transData.y;
-
-            var _dx = _targetX - transData.x;
-            var _dy = _targetY - transData.y;
+            var _dx = target.transData.x - transData.x;
+            var _dy = target.transData.y - transData.y;
 
             // Range test uses a box, not a circle: the x and y distances are checked against
             // separate limits.
