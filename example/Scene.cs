@@ -96,7 +96,7 @@ namespace Example
             Sprite("bhp", g, "hp");
             var slots = Make("slots", g).transform;
             for (int i = 0; i < 16; i++)
-                Sprite("bn" + i, slots, "icon" + ((EnetityInfo)grid.eneity[i]).ss).transform.localPosition = new Vector3(60 * i - 450, -280);
+                Sprite("bn" + i, slots, "icon" + ((EntityInfo)grid.entities[i]).ss).transform.localPosition = new Vector3(60 * i - 450, -280);
             var sign = Sprite("sign", g, "select");
             dfe.sign = sign.gameObject.AddComponent<ScaleSelf>();
             game.tip = Make("tip", g).AddComponent<UIPanel>();
@@ -176,7 +176,7 @@ namespace Example
             Make("TestDontDestroyOnLoad").AddComponent<TestDontDestroyOnLoad>();
 
             // Prefabs loaded by path.
-            foreach (EnetityInfo e in grid.eneity)
+            foreach (EntityInfo e in grid.entities)
                 foreach (var side in new[] { "A", "B" })
                 {
                     var unit = Make(side + e.ss);

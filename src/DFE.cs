@@ -221,7 +221,7 @@ public class DFE : deEngine
 			return;
 		}
 
-		EnetityInfo e = grid.eneity[id] as EnetityInfo;
+		EntityInfo e = grid.entities[id] as EntityInfo;
 
 		Vector3 pos;
 		string tag;
@@ -287,7 +287,7 @@ public class DFE : deEngine
 	/// </summary>
 	public void EntityBorn(Troop troop)
 	{
-		EnetityInfo e = grid.eneity[troop.id] as EnetityInfo;
+		EntityInfo e = grid.entities[troop.id] as EntityInfo;
 
 		troop.game = this;
 

@@ -204,7 +204,7 @@ public class IngamePage : Page {
 	private void SetTooltip(int id) {
 		// id is used both as an entity index and as a btns index, so entity order must match
 		// button order.
-		EnetityInfo data = gm.grid.eneity[id] as EnetityInfo;
+		EntityInfo data = gm.grid.entities[id] as EntityInfo;
 		UILabel text = tip.GetComponentInChildren<UILabel>();
 		string desc = "\n";
         
