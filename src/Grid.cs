@@ -11,7 +11,7 @@ public class Grid {
 
 	public Grid() {
 
-        //   name id  cost pop earn hp ArmorTypeID ArmorValue Movement A Value B Value range AttackSpeed spriteID PourjectileName
+        //   name id  cost pop earn hp ArmorTypeID ArmorValue Movement A Value B Value range AttackSpeed spriteID ProjectileName
 
         entities.Add(new EntityInfo("Newbie", 0, 20, 1, 4, 45,  0, 0, 2.25f, 5, 5, 1f, 0.83f, 6, null));
         // Column order follows the header comment above: name, id, cost, population, income, hp,
