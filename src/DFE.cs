@@ -511,78 +511,78 @@ public class DFE : deEngine
 			}
 			else if (maxKey == 1)
 			{
-				int[] ccc = {1, 3, 5};
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = {1, 3, 5};
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 2)
 			{
-				int[] ccc = {4, 6, 7, 8};
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = {4, 6, 7, 8};
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 3)
 			{
-				int[] ccc = { 4, 7 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 4, 7 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 4)
 			{
-				int[] ccc = { 1, 6, 8 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 1, 6, 8 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 5)
 			{
-				int[] ccc = { 3, 10 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 3, 10 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 6)
 			{
-				int[] ccc = { 5, 6, 12 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 5, 6, 12 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 7)
 			{
-				int[] ccc = { 4, 8, 9 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 4, 8, 9 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 8)
 			{
-				int[] ccc = { 5, 6, 12 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 5, 6, 12 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 9)
 			{
-				int[] ccc = { 6, 8, 9, 11 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 6, 8, 9, 11 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 10)
 			{
-				int[] ccc = { 11, 13, 14 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 11, 13, 14 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 11)
 			{
-				int[] ccc = { 8, 9 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 8, 9 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 12)
 			{
-				int[] ccc = { 9, 10, 12, 13 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 9, 10, 12, 13 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 13)
 			{
-				int[] ccc = { 8, 9, 11 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 8, 9, 11 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 14)
 			{
-				int[] ccc = { 9, 10, 11 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 9, 10, 11 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (maxKey == 15)
 			{
-				int[] ccc = { 9, 10, 11 };
-				cid = ccc[(int)(Random.value * ccc.Length)];
+				int[] counters = { 9, 10, 11 };
+				cid = counters[(int)(Random.value * counters.Length)];
 			}
 			else if (rightIncome > 1000)
 			{
