@@ -40,14 +40,14 @@ public class PlayerHUDInfo : MonoBehaviour {
 				platformIcon.spriteName = "unknow";
 			}
 
-			object extra;
-			if(value.customProperties.TryGetValue("playerwin",out extra)) {
+			object win;
+			if(value.customProperties.TryGetValue("playerwin",out win)) {
 				// The win count is put on the outer side of the name: after it for the master
 				// (left card), before it for the other player (right card).
 				if ( value.isMasterClient ) {
-					playerName.text = playerName.text + " (win:" + ( (int)extra ) + ")";
+					playerName.text = playerName.text + " (win:" + ( (int)win ) + ")";
 				} else {
-					playerName.text = "(win:" + ( (int)extra ) + ") " + playerName.text;
+					playerName.text = "(win:" + ( (int)win ) + ") " + playerName.text;
 				}
 			}
 
